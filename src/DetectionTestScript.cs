@@ -28,7 +28,7 @@ public class DetectionTestScript : MonoBehaviour {
 			RaycastHit[] hits;
 			Ray r = new Ray(transform.position,target.position - transform.position);
 			Debug.DrawRay(transform.position, target.position - transform.position);
-			hits = Physics.RaycastAll(r,float.PositiveInfinity,LayerMask.NameToLayer("DetectionRay"));
+			hits = Physics.RaycastAll(r,float.PositiveInfinity,1 << LayerMask.NameToLayer("DetectionRay"));
 			RaycastHit targetHit = new RaycastHit();
 			RaycastHit wallHit = new RaycastHit();
 			
