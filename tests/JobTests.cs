@@ -210,6 +210,7 @@ public class JobTests {
 		Assert.Equal(1, bursts);
 		Run(15);
 		Assert.Equal(2, bursts);
+		Run(5);
 		burst.enabled = false;
 		touch();
 		Run(60);
