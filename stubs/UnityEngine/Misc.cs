@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine, written from what the game's scripts call: camera, screen, log,
 // levels, and animations and sounds as plain state (nothing is drawn, played or heard).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine {
 
@@ -51,7 +52,7 @@ public class AnimationState {
 }
 
 public class Animation : Behaviour {
-	System.Collections.Generic.Dictionary<string, AnimationState> states = new System.Collections.Generic.Dictionary<string, AnimationState>();
+	Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 	public AnimationClip clip;
 
 	public AnimationState this[string name] { get { return states[name]; } }
