@@ -46,7 +46,7 @@ public class CharacterFeedbackScript : MonoBehaviour {
 				{
 					// Played backwards from the clip end, the fade-in becomes a fade-out.
 					_windSfx.animation["FadeInAudio"].speed = -1;
-					if(_windSfx.animation["FadeInAudio"].time != 0)
+					if(_windSfx.animation["FadeInAudio"].time == 0)
 						_windSfx.animation["FadeInAudio"].time = _windSfx.animation.clip.length;
 						_windSfx.animation.Play ("FadeInAudio");
 					_windIsPlaying = false;

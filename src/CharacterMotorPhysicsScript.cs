@@ -219,7 +219,7 @@ public class CharacterMotorPhysicsScript : MonoBehaviour {
 				
 				// Pending jump requests are consumed only on the ground.
 				_inputJump = 0;
-				rigidbody.velocity = rigidbody.velocity + new Vector3(velocity.x, CalculateJumpVerticalSpeed(), velocity.z);
+				rigidbody.velocity = rigidbody.velocity + new Vector3(0, CalculateJumpVerticalSpeed(), 0);
 				Jumped();
 			}
 		}
@@ -229,7 +229,7 @@ public class CharacterMotorPhysicsScript : MonoBehaviour {
 			
 			// Gets the reduced speed because _doubleJump is still true here, so it must be cleared
 			// after this call.
-			rigidbody.velocity = rigidbody.velocity + new Vector3(velocity.x, CalculateJumpVerticalSpeed(), velocity.z);
+			rigidbody.velocity = rigidbody.velocity + new Vector3(0, CalculateJumpVerticalSpeed(), 0);
 			_doubleJump = false; // on réinitialise le double jump
 			
 		}

@@ -108,19 +108,22 @@ public class JobTests {
 	public void JumpThenOneDoubleJumpUntilGroundIsTouchedAgain() {
 		Ground();
 		CharacterMotorPhysicsScript motor = Player(V(0, 1, 0));
-		float up = 0;
+		float up = 0, ahead = 0;
 		int doubleJumps = 0;
-		motor.Jumped += () => up = motor.rigidbody.velocity.y;
+		motor.Jumped += () => { up = motor.rigidbody.velocity.y; ahead = motor.rigidbody.velocity.z; };
 		motor.DoubleJumped += () => doubleJumps++;
+		motor._inputMoveDirection = Vector3.forward;
 		Run(2);
 		motor.addJump();
 		Run(2);
 		Assert.Equal(6.32f, up, 2);
+		Assert.Equal(10, ahead, 2);
 		float before = motor.rigidbody.velocity.y;
 		motor.addJump();
 		Run(1);
 		Assert.Equal(1, doubleJumps);
 		Assert.Equal(before + 4.472f - 0.2f, motor.rigidbody.velocity.y, 2);
+		Assert.Equal(10, motor.rigidbody.velocity.z, 2);
 		motor.addJump();
 		Run(150);
 		Assert.Equal(1, doubleJumps);
