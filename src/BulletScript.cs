@@ -5,7 +5,7 @@ public class BulletScript : MonoBehaviour {
 	
 	void Start () {
 		// Needs a BurstScript on this object; a burst it raises also destroys the bullet.
-		GetComponent<BurstScript>().Burst += () => Destroy(this.gameObject); ;
+		GetComponent<BurstScript>().Burst += () => Destroy(this.gameObject);
 		StartCoroutine("ToDestroy");
 	
 	}
