@@ -20,7 +20,7 @@ public class DetectionTestScript : MonoBehaviour {
 	{
 		Vector3 relative = transform.worldToLocalMatrix.MultiplyPoint3x4(target.position);
 		
-		Debug.Log(""+relative.ToString());
+		Debug.Log(relative.ToString());
 		// Cosine of the horizontal angle to the target; with 45 it passes within 45 degrees either
 		// side of forward. Straight above or below gives 0/0, NaN, which fails.
 		if (relative.z/ Mathf.Sqrt(relative.x*relative.x + relative.z*relative.z) > Mathf.Cos (Mathf.Deg2Rad*angle))
